@@ -1,0 +1,52 @@
+using System;
+using System.Data.SqlClient;
+using System.Collections.Generic;
+
+namespace BCSDemo.BdcContactType
+{
+    public class ContactTypeService
+    {
+        private const string ConnectionString = "data source=.;initial catalog=AdventureWorks;user id=sa;password=<password>";
+
+        public static ContactType ReadItem(int id)
+        {
+            using (SqlConnection conn = new SqlConnection(ConnectionString))
+            {
+                string sql = "select * from Person.ContactType where ContactTypeID = @ContactTypeId";
+                SqlCommand cmd = new SqlCommand(sql,conn);
+                cmd.Parameters.AddWithValue("@ContactTypeId", id);
+                conn.Open();
+                SqlDataReader reader = cmd.ExecuteReader();
+                if (reader.Read())
+                {
+                    ContactType ContactType = new ContactType();
+                    ContactType.ContactTypeID = int.Parse(reader["ContactTypeID"].ToString());
+                    ContactType.Name = reader["Name"].ToString();
+                    ContactType.ModifiedDate = DateTime.Parse(reader["ModifiedDate"].ToString());
+                    return ContactType;
+                }
+            }
+            return null;
+        }
+        public static IEnumerable<ContactType> ReadList()
+        {
+            List<ContactType> ContactTypes = new List<ContactType>();
+            using (SqlConnection conn = new SqlConnection(ConnectionString))
+            {
+                string sql = "select * from Person.ContactType";
+                SqlCommand cmd = new SqlCommand(sql,conn);
+                conn.Open();
+                SqlDataReader reader = cmd.ExecuteReader();
+                while (reader.Read())
+                {
+                    ContactType ContactType = new ContactType();
+                    ContactType.ContactTypeID = int.Parse(reader["ContactTypeID"].ToString());
+                    ContactType.Name = reader["Name"].ToString();
+                    ContactType.ModifiedDate = DateTime.Parse(reader["ModifiedDate"].ToString());
+                    ContactTypes.Add(ContactType);
+                }
+            }
+            return ContactTypes;
+        }
+    }
+}

@@ -1,0 +1,18 @@
+using System;
+using System.Runtime.InteropServices;
+using Microsoft.SharePoint;
+
+namespace CustomMasterPage.Features.V4CustomMasterPage
+{
+    [Guid("b02d91e0-0bb5-485a-91df-3972c2f5f916")]
+    public class V4CustomMasterPageEventReceiver : SPFeatureReceiver
+    {
+        public override void FeatureActivated(SPFeatureReceiverProperties properties)
+        {
+            SPWeb web = properties.Feature.Parent as SPWeb;
+            web.CustomMasterUrl = "/_catalogs/masterpage/v4Custom.master";
+            web.MasterUrl = "/_catalogs/masterpage/v4Custom.master";
+            web.Update();
+        }
+    }
+}

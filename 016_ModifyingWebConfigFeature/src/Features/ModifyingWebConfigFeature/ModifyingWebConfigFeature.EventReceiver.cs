@@ -1,0 +1,64 @@
+using System;
+using System.Collections.ObjectModel;
+using System.Runtime.InteropServices;
+using Microsoft.SharePoint;
+using Microsoft.SharePoint.Administration;
+using Microsoft.SharePoint.Security;
+
+namespace ModifyingWebConfig.Features.ModifyingWebConfigFeature
+{
+    /// <summary>
+    /// This class handles events raised during feature activation and deactivation.
+    /// </summary>
+    /// <remarks>
+    /// The GUID attached to this class may be used during packaging and should not be modified.
+    /// </remarks>
+
+    [Guid("ec40b167-00a1-45d9-82ec-903804662f4d")]
+    public class ModifyingWebConfigFeatureEventReceiver : SPFeatureReceiver
+    {
+        public override void FeatureActivated(SPFeatureReceiverProperties properties)
+        {
+            SPWebApplication webApplication = properties.Feature.Parent as SPWebApplication;
+            SPWebService webService = webApplication.WebService;
+            SPWebConfigModification webConfigMods = new SPWebConfigModification();
+
+            webConfigMods.Path = @"configuration/system.web/siteMap/providers";
+
+            webConfigMods.Name = 
+                @"add[@name='CustomSiteMapProvider1'][@siteMapFile='_layouts/DelegateControlDemo/custom.sitemap'][@type='Microsoft.SharePoint.Navigation.SPXmlContentMapProvider, Microsoft.SharePoint, Version=14.0.0.0, Culture=neutral, PublicKeyToken=71e9bce111e9429c']";
+
+            webConfigMods.Sequence = 0;
+            webConfigMods.Owner = properties.Feature.DefinitionId.ToString();
+            webConfigMods.Type = SPWebConfigModification.SPWebConfigModificationType.EnsureChildNode;
+            
+            webConfigMods.Value = 
+                @"<add name='CustomSiteMapProvider1' siteMapFile='_layouts/DelegateControlDemo/custom.sitemap' type='Microsoft.SharePoint.Navigation.SPXmlContentMapProvider, Microsoft.SharePoint, Version=14.0.0.0, Culture=neutral, PublicKeyToken=71e9bce111e9429c' />";
+            
+            webService.WebConfigModifications.Add(webConfigMods);
+            webService.Update();
+            webService.ApplyWebConfigModifications();
+        }
+
+        public override void FeatureDeactivating(SPFeatureReceiverProperties properties)
+        {
+            SPWebConfigModification webConfigMods = null;
+            SPWebApplication webApplication = properties.Feature.Parent as SPWebApplication;
+            SPWebService webService = webApplication.WebService;
+            Collection<SPWebConfigModification> webConfigModCollection = webService.WebConfigModifications;
+
+            foreach (SPWebConfigModification modification in webConfigModCollection)
+            {
+                if (modification.Owner == properties.Feature.DefinitionId.ToString())
+                {
+                    webConfigMods = modification;
+                    break;
+                }
+            }
+
+            webService.WebConfigModifications.Remove(webConfigMods);
+            webService.Update();
+            webService.ApplyWebConfigModifications();
+        }
+    }
+}

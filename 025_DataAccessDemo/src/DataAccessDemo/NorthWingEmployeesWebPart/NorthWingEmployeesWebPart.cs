@@ -1,0 +1,62 @@
+using System;
+using System.ComponentModel;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls.WebParts;
+using Microsoft.SharePoint;
+using Microsoft.SharePoint.WebControls;
+using Microsoft.SharePoint.Linq;
+
+namespace DataAccessDemo.NorthWingEmployeesWebPart
+{
+    [ToolboxItemAttribute(false)]
+    public class NorthWingEmployeesWebPart : WebPart
+    {
+        protected override void Render(HtmlTextWriter writer)
+        {
+            try
+            {
+                SPQuery query = new SPQuery();
+                query.Query = @"<Where>
+                                 <Eq>
+                                    <FieldRef Name='EmployeeDepartmentLocation' />
+                                    <Value Type='Text'>North Wing</Value>
+                                 </Eq>
+                               </Where>";                                             
+
+                query.ViewFields = @"<FieldRef Name='Last_x0020_Name' />
+                                   <FieldRef Name='LinkTitle' />
+                                   <FieldRef Name='EmployeeDepartmentLocation' />";
+
+                query.Joins = @"<Join Type='INNER' ListAlias='EmployeeDepartmentList'>
+                                 <Eq>
+                                      <FieldRef Name='Department_x0020_ID' RefType='Id' />
+                                      <FieldRef List='EmployeeDepartmentList' Name='ID' />
+                                 </Eq>
+                              </Join>";
+
+                query.ProjectedFields = @"<Field Name='EmployeeDepartmentLocation' Type='Lookup' List='EmployeeDepartmentList' ShowField='Department_x0020_Location' />";
+
+                SPListItemCollection items = SPContext.Current.Web.Lists["Employees"].GetItems(query);
+
+                if (items != null && items.Count > 0)
+                {
+                    foreach (SPListItem item in items)
+                    {
+                        writer.Write("{0} {1} {2}<br/>",
+                       HttpUtility.HtmlEncode(Convert.ToString(item["Last_x0020_Name"])),
+                       HttpUtility.HtmlEncode(Convert.ToString(item["LinkTitle"])),
+                                    HttpUtility.HtmlEncode(new SPFieldLookupValue(item["EmployeeDepartmentLocation"].ToString()).LookupValue));
+                    }
+
+                }
+            }
+            catch (Exception ex)
+            {
+                writer.Write("An error occured:{0}", ex.Message);
+            }
+            base.Render(writer);
+        }
+
+    }
+}

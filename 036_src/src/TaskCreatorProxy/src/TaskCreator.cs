@@ -1,0 +1,57 @@
+using Microsoft.SharePoint;
+using Microsoft.SharePoint.UserCode;
+using Microsoft.SharePoint.Administration;
+
+namespace TaskCreatorProxy
+{
+    /// <summary>
+    /// Class for Creation of a task.
+    /// This class derives from SPProxyOperation.
+    /// </summary>
+    public class TaskCreationOperation : SPProxyOperation
+    {
+        public override object Execute(SPProxyOperationArgs args)
+        {
+            TaskDetails taskDetailsObject = args as TaskDetails;
+            if (taskDetailsObject != null)
+            {
+
+
+                SPWeb site = SPContext.Current.Web;
+                SPList taskList = site.Lists["Tasks"];
+                if (taskList != null)
+                {
+                    SPListItem newItem = taskList.AddItem();
+                    newItem["Title"] = taskDetailsObject.TaskName;
+                    newItem["Description"] = taskDetailsObject.TaskDescription;
+                    newItem.Update();
+                    return true;
+                }
+
+            }
+            
+            return false;
+
+        }
+    }
+
+    /// <summary>
+    /// This class will be passed from the C# object model to the server. 
+    /// </summary>
+    public class TaskDetails : SPProxyOperationArgs
+    {
+        private string m_strTaskName;
+        public string TaskName
+        {
+            set { m_strTaskName = value; }
+            get { return m_strTaskName; }
+        }
+
+        private string m_strTaskDescription;
+        public string TaskDescription
+        {
+            set { m_strTaskDescription = value; }
+            get { return m_strTaskDescription; }
+        }
+    }
+}
