@@ -3,7 +3,6 @@ namespace EventReceiverDemo.EventReceiverDemo
     using System;
     using System.Security.Permissions;
     using Microsoft.SharePoint;
-    using Microsoft.SharePoint.Security;
     using Microsoft.SharePoint.Utilities;
     using Microsoft.SharePoint.Workflow;
 

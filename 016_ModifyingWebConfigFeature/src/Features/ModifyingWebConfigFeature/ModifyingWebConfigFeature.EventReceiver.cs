@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using System.Runtime.InteropServices;
 using Microsoft.SharePoint;
 using Microsoft.SharePoint.Administration;
-using Microsoft.SharePoint.Security;
 
 namespace ModifyingWebConfig.Features.ModifyingWebConfigFeature
 {

@@ -6,8 +6,6 @@ namespace ComplexCalcWF.Workflow1
     using System.ComponentModel;
     using System.ComponentModel.Design;
     using System.Workflow.Activities;
-    using System.Workflow.Runtime;
-    using Microsoft.SharePoint.Workflow.ComponentModel;
     using Microsoft.SharePoint.WorkflowActions;
     using CalculatorComponent;
 

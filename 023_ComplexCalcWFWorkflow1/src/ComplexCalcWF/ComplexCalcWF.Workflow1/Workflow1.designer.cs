@@ -4,7 +4,6 @@ namespace ComplexCalcWF.Workflow1
     using System.Diagnostics;
     using System.Workflow.Activities;
     using System.Workflow.ComponentModel;
-    using System.Workflow.Runtime;
     using Microsoft.SharePoint.WorkflowActions;
 
     public sealed partial class Workflow1

@@ -6,7 +6,6 @@ using System.Web.UI.WebControls.WebParts;
 using Microsoft.SharePoint;
 using Microsoft.SharePoint.WebControls;
 
-using Microsoft.SharePoint.Linq;
 
 namespace DataAccessDemo.AllManagersWebPart
 {

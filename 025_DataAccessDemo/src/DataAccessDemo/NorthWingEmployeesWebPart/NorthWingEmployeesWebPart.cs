@@ -5,7 +5,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls.WebParts;
 using Microsoft.SharePoint;
 using Microsoft.SharePoint.WebControls;
-using Microsoft.SharePoint.Linq;
 
 namespace DataAccessDemo.NorthWingEmployeesWebPart
 {

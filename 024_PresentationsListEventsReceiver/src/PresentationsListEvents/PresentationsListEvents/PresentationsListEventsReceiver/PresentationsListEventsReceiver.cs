@@ -1,4 +1,4 @@
-using System; using System.Security.Permissions; using Microsoft.SharePoint; using Microsoft.SharePoint.Security; using Microsoft.SharePoint.Workflow; using Microsoft.SharePoint.Utilities;
+using System; using System.Security.Permissions; using Microsoft.SharePoint; using Microsoft.SharePoint.Workflow; using Microsoft.SharePoint.Utilities;
 
 namespace PresentationsListEvents.PresentationsListEventsReceiver { public class PresentationsListEventsReceiver : SPItemEventReceiver { public override void ItemAdded(SPItemEventProperties properties) { base.ItemAdding(properties);
 

@@ -3,7 +3,6 @@ using System.Runtime.InteropServices;
 using System.Security.Permissions;
 using Microsoft.SharePoint;
 using Microsoft.SharePoint.Administration;
-using Microsoft.SharePoint.Security;
 using Microsoft.SharePoint.Workflow;
 using Microsoft.SharePoint.WebControls;
 

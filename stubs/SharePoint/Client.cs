@@ -1,0 +1,162 @@
+// Stand-in for Microsoft.SharePoint.Client (the client object model) over the same store: requests
+// are queued and take effect in the store at ExecuteQuery.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Linq.Expressions;
+using System.Xml.Linq;
+
+namespace Microsoft.SharePoint.Client
+{
+    public enum BaseType
+    {
+        None = -1,
+        GenericList = 0,
+        DocumentLibrary = 1
+    }
+
+    public class ServerException : Exception
+    {
+        public ServerException(string message) : base(message) { }
+    }
+
+    public class ClientContext : IDisposable
+    {
+        private List<Action> queue = new List<Action>();
+
+        public ClientContext(string webFullUrl)
+        {
+            SPSite site = new SPSite(webFullUrl);
+            Url = site.Url;
+            Web = new Web(this, site.El.Element("Web"));
+        }
+
+        public string Url { get; private set; }
+
+        public Web Web { get; private set; }
+
+        internal void Enqueue(Action request)
+        {
+            queue.Add(request);
+        }
+
+        public void Load<T>(T clientObject, params Expression<Func<T, object>>[] retrievals) where T : ClientObject
+        {
+            Enqueue(() => clientObject.El.ToString());
+        }
+
+        public IEnumerable<T> LoadQuery<T>(IEnumerable<T> clientObjects) where T : ClientObject
+        {
+            List<T> results = new List<T>();
+            Enqueue(() => results.AddRange(clientObjects));
+            return results;
+        }
+
+        public void ExecuteQuery()
+        {
+            List<Action> requests = queue;
+            queue = new List<Action>();
+            requests.ForEach(request => request());
+            Store.Save(Web.El);
+        }
+
+        public void Dispose() { }
+    }
+
+    public abstract class ClientObject
+    {
+        private Func<XElement> locate;
+        private XElement el;
+
+        internal ClientObject(ClientContext context, Func<XElement> locate)
+        {
+            Context = context;
+            this.locate = locate;
+        }
+
+        public ClientContext Context { get; private set; }
+
+        internal XElement El { get { return el ?? (el = locate()); } }
+
+        internal void Set(string name, string value)
+        {
+            Context.Enqueue(() => El.SetAttributeValue(name, value));
+        }
+    }
+
+    public class Web : ClientObject
+    {
+        internal Web(ClientContext context, XElement el) : base(context, () => el) { }
+
+        public string Description
+        {
+            get { return (string)El.Attribute("Description"); }
+            set { Set("Description", value); }
+        }
+
+        public ListCollection Lists { get { return new ListCollection(Context, El); } }
+
+        public void Update() { }
+    }
+
+    public class ListCollection : ClientObject, IEnumerable<List>
+    {
+        internal ListCollection(ClientContext context, XElement web) : base(context, () => web) { }
+
+        public List GetByTitle(string title)
+        {
+            return new List(Context, () => El.Elements("List").FirstOrDefault(l => (string)l.Attribute("Title") == title) ?? Missing(title));
+        }
+
+        private XElement Missing(string title)
+        {
+            throw new ServerException("List '" + title + "' does not exist at site with URL '" + Context.Url + "'.");
+        }
+
+        public IEnumerator<List> GetEnumerator()
+        {
+            return El.Elements("List").Select(l => new List(Context, () => l)).GetEnumerator();
+        }
+
+        IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
+    }
+
+    public class List : ClientObject
+    {
+        internal List(ClientContext context, Func<XElement> locate) : base(context, locate) { }
+
+        public string Title { get { return (string)El.Attribute("Title"); } }
+
+        public string Description
+        {
+            get { return (string)El.Attribute("Description"); }
+            set { Set("Description", value); }
+        }
+
+        public BaseType BaseType { get { return (BaseType)Caml.BaseType(El); } }
+
+        public int ItemCount { get { return El.Elements("Item").Count(); } }
+
+        public FieldCollection Fields { get { return new FieldCollection(Context, () => El); } }
+
+        public void Update() { }
+
+        public void DeleteObject()
+        {
+            Context.Enqueue(() => El.Remove());
+        }
+    }
+
+    public class FieldCollection : ClientObject
+    {
+        internal FieldCollection(ClientContext context, Func<XElement> list) : base(context, list) { }
+
+        public Field this[int index] { get { return new Field { InternalName = (string)El.Elements("Field").ElementAt(index).Attribute("Name") }; } }
+    }
+
+    public class Field
+    {
+        public string InternalName { get; internal set; }
+    }
+}
