@@ -135,6 +135,15 @@ namespace Microsoft.SharePoint.WebControls
             Controls.Add(TemplateContainer);
         }
 
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            if (!Page.IsPostBack && ControlMode == SPControlMode.Edit)
+            {
+                Value = ItemFieldValue;
+            }
+        }
+
         protected override void Render(HtmlTextWriter writer)
         {
             if (ControlMode == SPControlMode.Display)

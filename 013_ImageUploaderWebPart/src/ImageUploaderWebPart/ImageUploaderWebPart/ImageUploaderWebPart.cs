@@ -59,6 +59,7 @@ namespace ImageUploaderWebPart.ImageUploaderWebPart
 
         private void uploadButton_Click(object sender, EventArgs e)
         {
+            UploadImage();
         }
 
         private void UploadImage()
