@@ -90,6 +90,7 @@ namespace Microsoft.SharePoint.WebControls
     }
 
     // A rendering template of a control template (.ascx) at the top of _CONTROLTEMPLATES.
+    [ParseChildren(true)]
     public class RenderingTemplate : Control
     {
         [PersistenceMode(PersistenceMode.InnerProperty), TemplateContainer(typeof(TemplateContainer))]

@@ -117,6 +117,7 @@ namespace WebFrontEnd
                 control.Field = field;
                 control.ListItem = item;
                 control.ControlMode = mode;
+                control.ID = field.InternalName;
                 controls.Add(control);
                 Fields.Controls.Add(new LiteralControl(field.InternalName + ": "));
                 Fields.Controls.Add(control);
