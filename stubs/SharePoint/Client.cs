@@ -79,9 +79,25 @@ namespace Microsoft.SharePoint.Client
 
         internal XElement El { get { return el ?? (el = locate()); } }
 
+        private Dictionary<string, string> changes = new Dictionary<string, string>();
+
         internal void Set(string name, string value)
         {
-            Context.Enqueue(() => El.SetAttributeValue(name, value));
+            changes[name] = value;
+        }
+
+        // Update sends the properties set since the last one; they take effect at ExecuteQuery.
+        internal void Apply()
+        {
+            Dictionary<string, string> sent = changes;
+            changes = new Dictionary<string, string>();
+            Context.Enqueue(() =>
+            {
+                foreach (KeyValuePair<string, string> change in sent)
+                {
+                    El.SetAttributeValue(change.Key, change.Value);
+                }
+            });
         }
     }
 
@@ -97,7 +113,10 @@ namespace Microsoft.SharePoint.Client
 
         public ListCollection Lists { get { return new ListCollection(Context, El); } }
 
-        public void Update() { }
+        public void Update()
+        {
+            Apply();
+        }
     }
 
     public class ListCollection : ClientObject, IEnumerable<List>
@@ -140,7 +159,10 @@ namespace Microsoft.SharePoint.Client
 
         public FieldCollection Fields { get { return new FieldCollection(Context, () => El); } }
 
-        public void Update() { }
+        public void Update()
+        {
+            Apply();
+        }
 
         public void DeleteObject()
         {
