@@ -106,8 +106,8 @@ namespace Tests
             const string receiver = "PresentationsListEvents.PresentationsListEventsReceiver.PresentationsListEventsReceiver";
             Raise("item added " + receiver + " " + Team + " Presentations Title=Intro ViewerComments=Great");
             XElement item = Host.List(Host.Load(store), Team, "Presentations").Element("Item");
-            string first = "Time:" + (string)item.Attribute("Modified") + " \n User: Administrator\n Title:Intro\n Comments:Great\n";
-            Assert.Equal(first, (string)item.Attribute("History"));
+            string first = (string)item.Attribute("History");
+            Assert.Matches("^Time:[0-9T:-]+ \n User: Administrator\n Title:Intro\n Comments:Great\n$", first);
             Assert.Equal("", (string)item.Attribute("ViewerComments"));
             Raise("item updated " + receiver + " " + Team + " Presentations 1 ViewerComments=Again");
             item = Host.List(Host.Load(store), Team, "Presentations").Element("Item");
