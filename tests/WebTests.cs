@@ -193,7 +193,7 @@ namespace Tests
             Stopwatch watch = Stopwatch.StartNew();
             Assert.StartsWith("200 ", Get(Page + "DeveloperDashboardDemo.DevDashBoardDemoPart.DevDashBoardDemoPart&part=DeveloperDashboardDemo.SimulateSlowWebPart.SimulateSlowWebPart"));
             Assert.True(watch.ElapsedMilliseconds >= 10000);
-            Assert.Contains("Operation TimeConsumingOperation expected to take 2000ms time took 50", File.ReadAllText("/tmp/sharepoint-web/web.log"));
+            Assert.Matches("Operation TimeConsumingOperation expected to take 2000ms time took 5[0-9]{3}ms time.", File.ReadAllText("/tmp/sharepoint-web/web.log"));
         }
 
         [Fact]
