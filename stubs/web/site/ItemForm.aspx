@@ -1,4 +1,5 @@
 <%@ Page Language="C#" Inherits="WebFrontEnd.ItemForm" %>
+<%-- Stand-in for SharePoint's list item form (DispForm/EditForm): see WebFrontEnd.ItemForm. --%>
 <html>
 <head><title>Item Form</title></head>
 <body>

@@ -1,4 +1,5 @@
 <%@ Page Language="C#" Inherits="WebFrontEnd.WebPartPage" %>
+<%-- Stand-in for a SharePoint web part page: the web parts named in the query string (see WebFrontEnd.WebPartPage). --%>
 <%@ Register TagPrefix="wfe" Namespace="WebFrontEnd" Assembly="WebFrontEnd" %>
 <html>
 <head><title>Web Part Page</title></head>
