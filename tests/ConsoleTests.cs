@@ -9,13 +9,6 @@ namespace Tests
     {
         private readonly string store = Host.NewStore();
 
-        private void Edit(System.Action<XDocument> change)
-        {
-            XDocument doc = Host.Load(store);
-            change(doc);
-            doc.Save(store);
-        }
-
         [Fact]
         public void ListRetrieverAppPrintsTheRootWebsLists()
         {
@@ -31,7 +24,7 @@ namespace Tests
         [Fact]
         public void AnUnknownSiteUrlThrowsFileNotFound()
         {
-            Edit(doc => doc.Root.Elements("Site").Where(s => (string)s.Attribute("Url") == "http://portal.example").Remove());
+            Host.Edit(store, doc => doc.Root.Elements("Site").Where(s => (string)s.Attribute("Url") == "http://portal.example").Remove());
             Assert.Contains("System.IO.FileNotFoundException", Host.Run(store, "SimpleSPConsoleApp.exe", exitCode: 1));
         }
 
@@ -65,10 +58,10 @@ namespace Tests
         [Fact]
         public void SecurityObjectModelDemoReportsAMissingRoleOrGroup()
         {
-            Edit(doc => doc.Root.Descendants("RoleDefinition").Remove());
+            Host.Edit(store, doc => doc.Root.Descendants("RoleDefinition").Remove());
             Assert.StartsWith("Error in app ", Host.Run(store, "SecurityObjectModelDemo.exe"));
-            Edit(doc => doc.Root.Descendants("Site").First(s => (string)s.Attribute("Url") == "http://portal.example").Add(new XElement("RoleDefinition", new XAttribute("Name", "Test Role"))));
-            Edit(doc => doc.Root.Descendants("Group").Remove());
+            Host.Edit(store, doc => doc.Root.Descendants("Site").First(s => (string)s.Attribute("Url") == "http://portal.example").Add(new XElement("RoleDefinition", new XAttribute("Name", "Test Role"))));
+            Host.Edit(store, doc => doc.Root.Descendants("Group").Remove());
             Assert.StartsWith("Error in app Group cannot be found.", Host.Run(store, "SecurityObjectModelDemo.exe"));
             Assert.Null(Host.Web(Host.Load(store), "http://portal.example").Element("RoleAssignment"));
         }
@@ -93,7 +86,7 @@ namespace Tests
         [Fact]
         public void ManagedMetadataAPIDemoDoesNothingWithoutTheTermStore()
         {
-            Edit(doc => doc.Root.Descendants("TermStore").Remove());
+            Host.Edit(store, doc => doc.Root.Descendants("TermStore").Remove());
             Assert.Equal("", Host.Run(store, "ManagedMetadataAPIDemo.exe"));
             Assert.Empty(Host.Load(store).Descendants("Term"));
         }

@@ -25,6 +25,13 @@ namespace Tests
             return XDocument.Load(store);
         }
 
+        public static void Edit(string store, Action<XDocument> change)
+        {
+            XDocument doc = Load(store);
+            change(doc);
+            doc.Save(store);
+        }
+
         public static XElement Web(XDocument store, string siteUrl)
         {
             return store.Root.Elements("Site").First(s => (string)s.Attribute("Url") == siteUrl).Element("Web");

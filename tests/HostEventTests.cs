@@ -61,9 +61,7 @@ namespace Tests
         public void TimerJobFailsOnAnUnknownListTitle()
         {
             Raise("feature activated TimerJobDemo.Features.TimerJobDemo_Feature.TimerJobDemo_FeatureEventReceiver webapp");
-            XDocument doc = Host.Load(store);
-            Host.List(doc, Team, "Announcements").Remove();
-            doc.Save(store);
+            Host.Edit(store, doc => Host.List(doc, Team, "Announcements").Remove());
             Assert.Contains("System.ArgumentException: List 'Announcements' does not exist", Raise("timer", 1));
         }
 

@@ -104,13 +104,6 @@ namespace Tests
             return Host.List(Host.Load(web.Store), WebFrontEnd.Url, title);
         }
 
-        private void EditStore(Action<XDocument> change)
-        {
-            XDocument store = Host.Load(web.Store);
-            change(store);
-            store.Save(web.Store);
-        }
-
         [Fact]
         public void HelloWorldPartsShowTheirLabels()
         {
@@ -241,7 +234,7 @@ namespace Tests
             string northWing = Parts(Get(Page + "DataAccessDemo.NorthWingEmployeesWebPart.NorthWingEmployeesWebPart"));
             Assert.Contains(">Adams Lead Engineer North Wing<br/>Baker Developer North Wing<br/></div>", northWing);
             XElement employees = List("Employees");
-            EditStore(store => Host.List(store, WebFrontEnd.Url, "Employees").Remove());
+            Host.Edit(web.Store, store => Host.List(store, WebFrontEnd.Url, "Employees").Remove());
             try
             {
                 Assert.Contains("An error occured:List 'Employees' does not exist", Parts(Get(Page + "DataAccessDemo.AllManagersWebPart.AllManagersWebPart")));
@@ -249,7 +242,7 @@ namespace Tests
             }
             finally
             {
-                EditStore(store => Host.Web(store, WebFrontEnd.Url).Add(employees));
+                Host.Edit(web.Store, store => Host.Web(store, WebFrontEnd.Url).Add(employees));
             }
         }
 

@@ -69,12 +69,15 @@ namespace HostEvents
             {
                 root.El.Add(new XElement("Web", new XAttribute("ID", Guid.NewGuid()), new XAttribute("Name", args[4]), new XAttribute("Title", args[5])));
                 root.Update();
-                receiver.WebProvisioned(new SPWebEventProperties { Web = root.Webs.First(w => (string)w.El.Attribute("Name") == args[4]) });
-                Console.WriteLine("Web provisioned: " + args[5]);
-                return 0;
             }
             SPWeb web = root.Webs.First(w => (string)w.El.Attribute("Name") == args[4]);
             SPWebEventProperties properties = new SPWebEventProperties { Web = web };
+            if (args[1] == "provisioned")
+            {
+                receiver.WebProvisioned(properties);
+                Console.WriteLine("Web provisioned: " + web.Title);
+                return 0;
+            }
             receiver.WebDeleting(properties);
             if (properties.Cancel)
             {

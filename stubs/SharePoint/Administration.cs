@@ -215,11 +215,8 @@ namespace Microsoft.SharePoint.Administration
 
     public class SPUserCodeService
     {
-        private XElement el;
-
         private SPUserCodeService(XElement el)
         {
-            this.el = el;
             SolutionValidators = new SPSolutionValidatorCollection(el);
             ProxyOperationTypes = new SPProxyOperationTypeCollection(el);
         }

@@ -43,7 +43,7 @@ namespace Microsoft.SharePoint.Client
 
         public void Load<T>(T clientObject, params Expression<Func<T, object>>[] retrievals) where T : ClientObject
         {
-            Enqueue(() => clientObject.El.ToString());
+            Enqueue(clientObject.Resolve);
         }
 
         public IEnumerable<T> LoadQuery<T>(IEnumerable<T> clientObjects) where T : ClientObject
@@ -77,7 +77,19 @@ namespace Microsoft.SharePoint.Client
 
         public ClientContext Context { get; private set; }
 
-        internal XElement El { get { return el ?? (el = locate()); } }
+        internal XElement El
+        {
+            get
+            {
+                Resolve();
+                return el;
+            }
+        }
+
+        internal void Resolve()
+        {
+            el = el ?? locate();
+        }
 
         private Dictionary<string, string> changes = new Dictionary<string, string>();
 

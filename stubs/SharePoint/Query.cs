@@ -82,7 +82,8 @@ namespace Microsoft.SharePoint
                     string lookup = (string)join.Descendants("FieldRef").First(f => f.Attribute("List") == null).Attribute("Name");
                     string alias = (string)join.Attribute("ListAlias");
                     SPList joined = list.ParentWeb.Lists[(string)list.El.Elements("Field").First(f => (string)f.Attribute("Name") == lookup).Attribute("List")];
-                    items = items.Where(i => Project(i, lookup, joined, Fields(query.ProjectedFields).Where(f => (string)f.Attribute("List") == alias))).ToList();
+                    List<XElement> projected = Fields(query.ProjectedFields).Where(f => (string)f.Attribute("List") == alias).ToList();
+                    items = items.Where(i => Project(i, lookup, joined, projected)).ToList();
                 }
             }
             XElement eq = string.IsNullOrEmpty(query.Query) ? null : XElement.Parse(query.Query).Element("Eq");

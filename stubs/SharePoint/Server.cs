@@ -606,7 +606,7 @@ namespace Microsoft.SharePoint
         public virtual void ItemUpdated(SPItemEventProperties properties) { }
     }
 
-    // The current request's site: the store's first site collection and its root web.
+    // The current request's site: the store's first site collection and its root web, opened once a request.
     public class SPContext
     {
         private SPContext()
@@ -614,7 +614,14 @@ namespace Microsoft.SharePoint
             Site = new SPSite(Store.Load().Root.Element("Site"));
         }
 
-        public static SPContext Current { get { return new SPContext(); } }
+        public static SPContext Current
+        {
+            get
+            {
+                IDictionary items = System.Web.HttpContext.Current.Items;
+                return (SPContext)(items["SPContext"] ?? (items["SPContext"] = new SPContext()));
+            }
+        }
 
         public SPSite Site { get; private set; }
 

@@ -94,13 +94,12 @@ namespace SqlServer
         // A tabular result, in packets of at most 4096 bytes.
         private static void WriteMessage(Stream stream, byte[] data)
         {
-            for (int offset = 0, id = 1; offset < data.Length || offset == 0; id++)
+            for (int offset = 0, id = 1; offset < data.Length; offset += 4088, id++)
             {
                 int size = Math.Min(4088, data.Length - offset);
-                bool last = offset + size >= data.Length;
+                bool last = offset + size == data.Length;
                 stream.Write(new byte[] { 0x04, (byte)(last ? 1 : 0), (byte)((size + 8) >> 8), (byte)(size + 8), 0, 0, (byte)id, 0 }, 0, 8);
                 stream.Write(data, offset, size);
-                offset += Math.Max(size, 1);
             }
         }
 
