@@ -32,7 +32,7 @@ namespace Tests
         public void ModifyNavigationSettingsAddsTheNodeLast()
         {
             Assert.Contains("Adding Bing.com to the top navigation menu", Host.Run(store, "ModifyNavigationSettings.exe"));
-            XElement node = Host.Web(Host.Load(store), "http://portal.example").Elements("GlobalNode").Last();
+            XElement node = Host.Web(Host.Load(store), "http://portal.example").Elements("TopNavigationNode").Last();
             Assert.Equal("Bing1.com", (string)node.Attribute("Title"));
             Assert.Equal("http://www.bing1.com", (string)node.Attribute("Url"));
         }

@@ -82,7 +82,9 @@ namespace Tests
         public void TaskCreatorProxyRegistersItsOperationType()
         {
             Raise("feature activated TaskCreatorProxy.Features.TaskCreatorProxyFeature.TaskCreatorProxyFeatureEventReceiver farm");
-            Assert.Equal("TaskCreatorProxy.TaskCreationOperation", (string)Farm.Element("UserCodeService").Element("ProxyOperationType").Attribute("TypeName"));
+            XElement type = Farm.Element("UserCodeService").Element("ProxyOperationType");
+            Assert.Equal("TaskCreatorProxy.TaskCreationOperation", (string)type.Attribute("TypeName"));
+            Assert.StartsWith("Parts, Version=", (string)type.Attribute("AssemblyName"));
         }
 
         [Fact]
@@ -96,6 +98,14 @@ namespace Tests
             Assert.Equal("Web Provisioned: News Room", (string)Host.List(doc, Team, "SiteProvisioningTracker").Element("Item").Attribute("Title"));
             XElement news = Host.Web(doc, Team).Elements("Web").Single(w => (string)w.Attribute("Name") == "news");
             Assert.Equal("c5c61302-6296-4c9c-ad77-130b5af56407", (string)news.Element("Feature").Attribute("ID"));
+        }
+
+        [Fact]
+        public void WebProvisionedIsTrackedUnderAManagedPath()
+        {
+            Host.Edit(store, doc => Host.Web(doc, Team).Parent.SetAttributeValue("Url", Team + "/sites/team"));
+            Raise("web provisioned EventReceiverDemo.EventReceiverDemo.EventReceiverDemo " + Team + "/sites/team news News");
+            Assert.Equal("Web Provisioned: News", (string)Host.List(Host.Load(store), Team + "/sites/team", "SiteProvisioningTracker").Element("Item").Attribute("Title"));
         }
 
         [Fact]
@@ -141,8 +151,9 @@ namespace Tests
         [Fact]
         public void CalculatorAllowsUpToTenTimesTheSalary()
         {
-            Assert.True(CalculatorComponent.LoanEligibilityCalculator.IsEligible(5000, 54999));
-            Assert.False(CalculatorComponent.LoanEligibilityCalculator.IsEligible(5000, 55000));
+            Assert.True(CalculatorComponent.LoanEligibilityCalculator.IsEligible(5000, 50000));
+            Assert.False(CalculatorComponent.LoanEligibilityCalculator.IsEligible(5000, 50001));
+            Assert.False(CalculatorComponent.LoanEligibilityCalculator.IsEligible(0, 1000));
         }
     }
 

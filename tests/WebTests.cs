@@ -130,6 +130,7 @@ namespace Tests
             Assert.Contains("Configured Picture Library:MyPictureLibrary<br/>Configured Image File:forest.png<br/>", parts);
             Assert.Contains("<img src=\"" + WebFrontEnd.Url + "/MyPictureLibrary/forest.png\" />", parts);
             Assert.DoesNotContain("<img", Parts(Get(path + "none.png")));
+            Assert.Contains("Please configure a picture library<br/>Configured Image File:forest.png<br/></div>", Parts(Get(path.Replace("&PictureLibraryName=MyPictureLibrary", "") + "forest.png")));
             Assert.Contains("Please configure a picture library<br/>Please configure a image library<br/>", Parts(Get(Page + "ConnectedWebParts.ConfigurationProvider.ConfigurationProvider")));
         }
 
@@ -140,7 +141,15 @@ namespace Tests
             string parts = Parts(Get(path + "&PictureLibraryName=MyPictureLibrary"));
             Assert.Contains("<img src=\"" + WebFrontEnd.Url + "/MyPictureLibrary/sunrise.png\" /><img src=\"" + WebFrontEnd.Url + "/MyPictureLibrary/forest.png\" />", parts);
             Assert.Contains("Please configure a picture library", Parts(Get(path)));
-            Assert.Contains("The system cannot find the file specified. (Nope)", Parts(Get(path + "&PictureLibraryName=Nope")));
+            Assert.Contains("List 'Nope' does not exist", Parts(Get(path + "&PictureLibraryName=Nope")));
+            Host.Edit(web.Store, store =>
+            {
+                XElement library = new XElement(Host.List(store, WebFrontEnd.Url, "MyPictureLibrary"));
+                library.SetAttributeValue("Title", "Holiday Pictures");
+                library.SetAttributeValue("Url", "HolidayPictures");
+                Host.Web(store, WebFrontEnd.Url).Add(library);
+            });
+            Assert.Contains("<img src=\"" + WebFrontEnd.Url + "/HolidayPictures/sunrise.png\" />", Parts(Get(path + "&PictureLibraryName=Holiday%20Pictures")));
         }
 
         [Fact]
@@ -190,13 +199,25 @@ namespace Tests
         }
 
         [Fact]
-        public void TaskCreatorAddsTheTask()
+        public void TaskCreatorAddsTheTaskThroughTheRegisteredProxy()
         {
             string path = Page + "TaskCreatorSandboxedSolution.TaskCreatorSanboxedWebPart.TaskCreatorSanboxedWebPart";
             Dictionary<string, string> fields = new Dictionary<string, string> { { "WebPart0$ctl00", "Call Bob" }, { "WebPart0$ctl01", "About the budget" }, { "WebPart0$ctl02", "Creat Task" } };
+            Assert.Contains("is not registered", PostBack(path, Get(path), fields));
+            Host.Run(web.Store, "HostEvents.exe", "feature activated TaskCreatorProxy.Features.TaskCreatorProxyFeature.TaskCreatorProxyFeatureEventReceiver farm");
             Assert.Contains("<span>Task creation successful!</span>", PostBack(path, Get(path), fields));
             XElement task = List("Tasks").Elements("Item").Single(i => (string)i.Attribute("Title") == "Call Bob");
             Assert.Equal("About the budget", (string)task.Attribute("Description"));
+            XElement tasks = List("Tasks");
+            Host.Edit(web.Store, store => Host.List(store, WebFrontEnd.Url, "Tasks").Remove());
+            try
+            {
+                Assert.Contains("<span>Task creation failed!</span>", PostBack(path, Get(path), fields));
+            }
+            finally
+            {
+                Host.Edit(web.Store, store => Host.Web(store, WebFrontEnd.Url).Add(tasks));
+            }
         }
 
         [Fact]

@@ -4,7 +4,7 @@ namespace CalculatorComponent
     {
         public static bool IsEligible(int salary, int loanAmount)
         {
-            if (loanAmount / salary > 10)
+            if (loanAmount > 10L * salary)
             {
                 return false;
             }

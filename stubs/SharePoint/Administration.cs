@@ -215,8 +215,11 @@ namespace Microsoft.SharePoint.Administration
 
     public class SPUserCodeService
     {
+        private XElement el;
+
         private SPUserCodeService(XElement el)
         {
+            this.el = el;
             SolutionValidators = new SPSolutionValidatorCollection(el);
             ProxyOperationTypes = new SPProxyOperationTypeCollection(el);
         }
@@ -226,6 +229,11 @@ namespace Microsoft.SharePoint.Administration
         public SPSolutionValidatorCollection SolutionValidators { get; private set; }
 
         public SPProxyOperationTypeCollection ProxyOperationTypes { get; private set; }
+
+        public void Update()
+        {
+            Store.Save(el);
+        }
     }
 
     public class SPSolutionValidatorCollection
@@ -270,7 +278,11 @@ namespace Microsoft.SharePoint.Administration
         public void Add(SPProxyOperationType proxyOperationType)
         {
             el.Add(new XElement("ProxyOperationType", new XAttribute("AssemblyName", proxyOperationType.AssemblyName), new XAttribute("TypeName", proxyOperationType.TypeName)));
-            Store.Save(el);
+        }
+
+        internal bool Contains(string assemblyName, string typeName)
+        {
+            return el.Elements("ProxyOperationType").Any(e => (string)e.Attribute("AssemblyName") == assemblyName && (string)e.Attribute("TypeName") == typeName);
         }
     }
 }

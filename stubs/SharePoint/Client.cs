@@ -21,6 +21,12 @@ namespace Microsoft.SharePoint.Client
         public ServerException(string message) : base(message) { }
     }
 
+    public class PropertyOrFieldNotInitializedException : InvalidOperationException
+    {
+        public PropertyOrFieldNotInitializedException(string name)
+            : base("The property or field '" + name + "' has not been initialized. It has not been requested or the request has not been executed. It may need to be explicitly requested.") { }
+    }
+
     public class ClientContext : IDisposable
     {
         private List<Action> queue = new List<Action>();
@@ -41,15 +47,21 @@ namespace Microsoft.SharePoint.Client
             queue.Add(request);
         }
 
+        // Loads the properties that the retrievals name, or all of them when there is none.
         public void Load<T>(T clientObject, params Expression<Func<T, object>>[] retrievals) where T : ClientObject
         {
-            Enqueue(clientObject.Resolve);
+            Enqueue(() => clientObject.Load(retrievals.Length == 0 ? new[] { "*" }
+                : retrievals.Select(r => ((MemberExpression)(r.Body is UnaryExpression ? ((UnaryExpression)r.Body).Operand : r.Body)).Member.Name)));
         }
 
         public IEnumerable<T> LoadQuery<T>(IEnumerable<T> clientObjects) where T : ClientObject
         {
             List<T> results = new List<T>();
-            Enqueue(() => results.AddRange(clientObjects));
+            Enqueue(() =>
+            {
+                results.AddRange(clientObjects);
+                results.ForEach(o => o.Load(new[] { "*" }));
+            });
             return results;
         }
 
@@ -91,10 +103,29 @@ namespace Microsoft.SharePoint.Client
             el = el ?? locate();
         }
 
+        private HashSet<string> loaded = new HashSet<string>();
+
+        internal void Load(IEnumerable<string> properties)
+        {
+            Resolve();
+            loaded.UnionWith(properties);
+        }
+
+        // A property is read once a query that loads it has been executed, or once it is set.
+        internal XElement Loaded(string property)
+        {
+            if (!loaded.Contains(property) && !loaded.Contains("*"))
+            {
+                throw new PropertyOrFieldNotInitializedException(property);
+            }
+            return El;
+        }
+
         private Dictionary<string, string> changes = new Dictionary<string, string>();
 
         internal void Set(string name, string value)
         {
+            loaded.Add(name);
             changes[name] = value;
         }
 
@@ -119,7 +150,7 @@ namespace Microsoft.SharePoint.Client
 
         public string Description
         {
-            get { return (string)El.Attribute("Description"); }
+            get { return (string)Loaded("Description").Attribute("Description"); }
             set { Set("Description", value); }
         }
 
@@ -157,17 +188,17 @@ namespace Microsoft.SharePoint.Client
     {
         internal List(ClientContext context, Func<XElement> locate) : base(context, locate) { }
 
-        public string Title { get { return (string)El.Attribute("Title"); } }
+        public string Title { get { return (string)Loaded("Title").Attribute("Title"); } }
 
         public string Description
         {
-            get { return (string)El.Attribute("Description"); }
+            get { return (string)Loaded("Description").Attribute("Description"); }
             set { Set("Description", value); }
         }
 
         public BaseType BaseType { get { return (BaseType)Caml.BaseType(El); } }
 
-        public int ItemCount { get { return El.Elements("Item").Count(); } }
+        public int ItemCount { get { return Loaded("ItemCount").Elements("Item").Count(); } }
 
         public FieldCollection Fields { get { return new FieldCollection(Context, () => El); } }
 

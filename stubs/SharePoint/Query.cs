@@ -120,7 +120,7 @@ namespace Microsoft.Office.Server.Search.Query
         RelevantResults = 1
     }
 
-    public class FullTextSqlQuery
+    public class FullTextSqlQuery : IDisposable
     {
         private SPSite site;
 
@@ -136,6 +136,8 @@ namespace Microsoft.Office.Server.Search.Query
         public int RowLimit { get; set; }
 
         public bool TrimDuplicates { get; set; }
+
+        public void Dispose() { }
 
         // SELECT columns FROM SCOPE() WHERE "Scope"='name' AND Contains(column,'term'): the items
         // whose URL lies under one of the scope's URLs and whose column holds the term.

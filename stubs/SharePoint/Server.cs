@@ -135,11 +135,14 @@ namespace Microsoft.SharePoint
 
         public SPRoleAssignmentCollection RoleAssignments { get { return new SPRoleAssignmentCollection(El); } }
 
-        // A server-relative URL such as /Lists/Tasks, or the list's folder name.
+        public string ServerRelativeUrl { get { return new Uri(Url).AbsolutePath; } }
+
+        // A server-relative URL such as /sites/team/Lists/Tasks, a full URL, or the list's folder name.
         public SPList GetList(string strUrl)
         {
-            string url = strUrl.StartsWith("http") ? strUrl.Substring(Url.Length) : strUrl;
-            SPList list = Lists.FirstOrDefault(l => string.Equals(l.RootFolder.Url, url.Trim('/'), StringComparison.OrdinalIgnoreCase));
+            string root = ServerRelativeUrl.TrimEnd('/');
+            string url = strUrl.StartsWith("http") ? root + strUrl.Substring(Url.Length) : strUrl.StartsWith("/") ? strUrl : root + "/" + strUrl;
+            SPList list = Lists.FirstOrDefault(l => string.Equals(root + "/" + l.RootFolder.Url, url.TrimEnd('/'), StringComparison.OrdinalIgnoreCase));
             if (list == null)
             {
                 throw new FileNotFoundException("The system cannot find the file specified. (" + strUrl + ")");
@@ -189,6 +192,11 @@ namespace Microsoft.SharePoint
                 }
                 return list;
             }
+        }
+
+        public SPList TryGetList(string listTitle)
+        {
+            return Items.FirstOrDefault(l => string.Equals(l.Title, listTitle, StringComparison.OrdinalIgnoreCase));
         }
 
         public Guid Add(string title, string description, SPListTemplateType templateType)
@@ -658,10 +666,10 @@ namespace Microsoft.SharePoint.Navigation
     {
         internal SPNavigation(SPWeb web)
         {
-            GlobalNodes = new SPNavigationNodeCollection(web.El);
+            TopNavigationBar = new SPNavigationNodeCollection(web.El);
         }
 
-        public SPNavigationNodeCollection GlobalNodes { get; private set; }
+        public SPNavigationNodeCollection TopNavigationBar { get; private set; }
     }
 
     public class SPNavigationNodeCollection
@@ -675,7 +683,7 @@ namespace Microsoft.SharePoint.Navigation
 
         public SPNavigationNode AddAsLast(SPNavigationNode node)
         {
-            web.Add(new System.Xml.Linq.XElement("GlobalNode", new System.Xml.Linq.XAttribute("Title", node.Title), new System.Xml.Linq.XAttribute("Url", node.Url)));
+            web.Add(new System.Xml.Linq.XElement("TopNavigationNode", new System.Xml.Linq.XAttribute("Title", node.Title), new System.Xml.Linq.XAttribute("Url", node.Url)));
             Store.Save(web);
             return node;
         }

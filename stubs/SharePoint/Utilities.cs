@@ -2,10 +2,15 @@
 // Microsoft.SharePoint.Taxonomy: the members the project calls.
 using System;
 using System.Diagnostics;
+using System.IO;
 using System.Linq;
+using System.Runtime.Serialization.Formatters.Binary;
+using System.Threading.Tasks;
 using System.Web;
 using System.Web.UI;
 using System.Xml.Linq;
+using Microsoft.SharePoint.Administration;
+using Microsoft.SharePoint.UserCode;
 
 namespace Microsoft.SharePoint.Utilities
 {
@@ -15,6 +20,22 @@ namespace Microsoft.SharePoint.Utilities
         public static bool ValidateFormDigest()
         {
             return HttpContext.Current != null && HttpContext.Current.Request.Form["__REQUESTDIGEST"] != null;
+        }
+
+        // Runs a registered full-trust proxy operation as the user code proxy process does: on a copy of
+        // its arguments, on a thread of its own, outside the request (so with no SPContext).
+        public static object ExecuteRegisteredProxyOperation(string assemblyName, string typeName, SPProxyOperationArgs args)
+        {
+            if (!SPUserCodeService.Local.ProxyOperationTypes.Contains(assemblyName, typeName))
+            {
+                throw new SPException("The proxy operation type " + typeName + " of " + assemblyName + " is not registered.");
+            }
+            SPProxyOperation operation = (SPProxyOperation)Activator.CreateInstance(Type.GetType(typeName + ", " + assemblyName, true));
+            MemoryStream copy = new MemoryStream();
+            new BinaryFormatter().Serialize(copy, args);
+            copy.Position = 0;
+            SPProxyOperationArgs sent = (SPProxyOperationArgs)new BinaryFormatter().Deserialize(copy);
+            return Task.Factory.StartNew(() => operation.Execute(sent), TaskCreationOptions.LongRunning).GetAwaiter().GetResult();
         }
     }
 

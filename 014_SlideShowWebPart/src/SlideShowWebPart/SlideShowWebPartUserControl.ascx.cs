@@ -77,7 +77,7 @@ namespace SlideShowWebPart.SlideShowWebPart
                         if (pictureLibrary != null)
                         {
                             // Carga la imagen actual
-                            Image1.ImageUrl = Path.Combine(web.Url, pictureLibrary.Items[currentImageID].Url);
+                            Image1.ImageUrl = web.Url + "/" + pictureLibrary.Items[currentImageID].Url;
                             Image1.Visible = true;
 
                             // Valida la altura y anchura máxima de la imagen

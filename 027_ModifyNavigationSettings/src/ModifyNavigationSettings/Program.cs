@@ -14,7 +14,7 @@ namespace ModifyNavigationSettings
                 {
                     Console.WriteLine("Adding Bing.com to the top navigation menu");
                     SPNavigationNode Bing = new SPNavigationNode("Bing1.com", "http://www.bing1.com", true);
-                    web.Navigation.GlobalNodes.AddAsLast(Bing);
+                    web.Navigation.TopNavigationBar.AddAsLast(Bing);
                     web.Update();
                 }
             }

@@ -20,9 +20,9 @@ namespace SearchDemo.TechnicalResourceDisplayWebPart
         {
             using (SPSite sps = 
                         new SPSite("http://sharepoint.example"))
+            using (FullTextSqlQuery keywordQuery =
+                        new FullTextSqlQuery(sps))
             {                
-                FullTextSqlQuery keywordQuery =
-                        new FullTextSqlQuery(sps);
                 keywordQuery.QueryText = @"
                 SELECT 
                     Title,
@@ -43,13 +43,15 @@ namespace SearchDemo.TechnicalResourceDisplayWebPart
                 //add the resutls to a datatable object.
                 //we will next populate the datalist 
                 //with the datatable                                                   
-                ResultTable relevantResults = 
-                             rtc[ResultType.RelevantResults];
-                DataTable dt = new DataTable();
-                dt.Load(relevantResults, 
-                        LoadOption.OverwriteChanges );
-                dataList1.DataSource = dt;
-                dataList1.DataBind(); 
+                using (ResultTable relevantResults = 
+                             rtc[ResultType.RelevantResults])
+                {
+                    DataTable dt = new DataTable();
+                    dt.Load(relevantResults, 
+                            LoadOption.OverwriteChanges );
+                    dataList1.DataSource = dt;
+                    dataList1.DataBind(); 
+                }
 
             }            
         }        

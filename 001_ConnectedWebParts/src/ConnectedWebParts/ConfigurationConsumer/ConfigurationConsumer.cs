@@ -54,7 +54,7 @@ namespace ConnectedWebParts.ConfigurationConsumer
                 var web = SPContext.Current.Site.RootWeb;
 
                 //Get a handle to the picture library
-                SPPictureLibrary pictureLibrary = web.GetList(configurationProvider.PictureLibraryName) as SPPictureLibrary;
+                SPPictureLibrary pictureLibrary = web.Lists.TryGetList(configurationProvider.PictureLibraryName) as SPPictureLibrary;
 
                 // Check to make sure our picture library object is not null
                  if (pictureLibrary != null)
@@ -66,7 +66,7 @@ namespace ConnectedWebParts.ConfigurationConsumer
                         if (Path.GetFileName(item.Url).Equals(configurationProvider.ImageFileName, StringComparison.OrdinalIgnoreCase))
                         {
                             // Display it!!
-                            imageDisplayer.ImageUrl = Path.Combine(web.Url, item.Url);
+                            imageDisplayer.ImageUrl = web.Url + "/" + item.Url;
                             imageDisplayer.Visible = true;
                             break;
                         }

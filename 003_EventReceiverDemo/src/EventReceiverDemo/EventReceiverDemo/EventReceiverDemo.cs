@@ -19,7 +19,7 @@ namespace EventReceiverDemo.EventReceiverDemo
         {
             SPWeb currentWeb = properties.Web;
             SPWeb rootWeb = currentWeb.Site.RootWeb;
-            SPList list = rootWeb.GetList("/Lists/SiteProvisioningTracker");
+            SPList list = rootWeb.GetList(rootWeb.ServerRelativeUrl.TrimEnd('/') + "/Lists/SiteProvisioningTracker");
             SPListItem newItem = list.AddItem();
             newItem["Title"] = "Web Provisioned: " + properties.Web.Title;
             newItem.Update();

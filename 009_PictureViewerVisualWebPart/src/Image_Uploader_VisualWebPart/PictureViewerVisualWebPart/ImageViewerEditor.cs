@@ -43,6 +43,7 @@ namespace ImageUploaderVisualWebPart
                         pictureLibraryList.Items.Add(pictureLibrary.Title);
                     }
                 }
+                SyncChanges();
             }
             else
             {

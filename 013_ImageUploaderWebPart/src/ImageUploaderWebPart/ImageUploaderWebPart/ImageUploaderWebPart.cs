@@ -33,6 +33,7 @@ namespace ImageUploaderWebPart.ImageUploaderWebPart
 
         protected override void OnLoad(EventArgs e)
         {
+            base.OnLoad(e);
         }
 
         protected override void CreateChildControls()

@@ -44,6 +44,7 @@ namespace ListRetrieverWebPart.ListRetrieverWebPart
             {
                 LiteralControl subwebcontrol = new LiteralControl(SPweb.Title + "<br/>");
                 this.Controls.Add(subwebcontrol);
+                SPweb.Dispose();
             }
         }
 
@@ -64,6 +65,7 @@ namespace ListRetrieverWebPart.ListRetrieverWebPart
                     {
                         LiteralControl subwebcontrol = new LiteralControl(web.Title + "<br/>");
                         this.Controls.Add(subwebcontrol);
+                        web.Dispose();
                     }
                 }
             }

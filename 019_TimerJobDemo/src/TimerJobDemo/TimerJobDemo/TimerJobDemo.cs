@@ -31,11 +31,14 @@ namespace TimerJobDemo
             SPWebApplication webApp = this.Parent as SPWebApplication;
             if (webApp != null && webApp.Sites.Count !=0)
             {
-                SPWeb site = webApp.Sites[0].RootWeb;
-                SPList jobList = site.Lists["Announcements"];
-                SPListItem item = jobList.AddItem();
-                item["Title"] = "New Announcement, creation time: " + DateTime.Now.ToShortTimeString();
-                item.Update();
+                using (SPSite siteCollection = webApp.Sites[0])
+                {
+                    SPWeb site = siteCollection.RootWeb;
+                    SPList jobList = site.Lists["Announcements"];
+                    SPListItem item = jobList.AddItem();
+                    item["Title"] = "New Announcement, creation time: " + DateTime.Now.ToShortTimeString();
+                    item.Update();
+                }
 
             }
 

@@ -38,6 +38,7 @@ namespace ImageViewerWebPart.ImageViewerWebPart
                         pictureLibraryList.Items.Add(list.Title);
                     }
                 }
+                SyncChanges();
             }
             else
             {

@@ -31,7 +31,7 @@ namespace ImageViewerWebPart.ImageViewerWebPart
                 if (!string.IsNullOrEmpty(PictureLibraryName))
                 {
                     SPWeb web = SPContext.Current.Site.RootWeb;
-                    SPPictureLibrary pictureLibrary = web.GetList(PictureLibraryName) as SPPictureLibrary;
+                    SPPictureLibrary pictureLibrary = web.Lists[PictureLibraryName] as SPPictureLibrary;
 
                     Panel imagePanel = new Panel();
                     imagePanel.Width = 353;
@@ -43,7 +43,7 @@ namespace ImageViewerWebPart.ImageViewerWebPart
                     foreach (SPListItem item in pictureLibrary.Items)
                     {
                         Image image = new Image();
-                        image.ImageUrl = Path.Combine(web.Url, item.Url);
+                        image.ImageUrl = web.Url + "/" + item.Url;
                         imagePanel.Controls.Add(image);
                     }
                 }

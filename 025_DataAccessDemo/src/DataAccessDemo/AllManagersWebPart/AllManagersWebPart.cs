@@ -27,7 +27,7 @@ namespace DataAccessDemo.AllManagersWebPart
                         writer.Write("{0} {1} {2}<br/>",
                             HttpUtility.HtmlEncode(Convert.ToString(item["Last_x0020_Name"])),
                             HttpUtility.HtmlEncode(Convert.ToString(item["LinkTitle"])),
-                                        HttpUtility.HtmlEncode(new SPFieldLookupValue(item["Department_x0020_ID_x003a_Depart"].ToString()).LookupValue));
+                                        HttpUtility.HtmlEncode(new SPFieldLookupValue(Convert.ToString(item["Department_x0020_ID_x003a_Depart"])).LookupValue));
                     }
                 }
             }

@@ -27,7 +27,7 @@ namespace UserAndCustomControl.CustomControl
                 foreach (SPListItem item in myPictureLibrary.Items)
                 {
                     System.Web.UI.WebControls.Image image = new System.Web.UI.WebControls.Image();
-                    image.ImageUrl = Path.Combine(web.Url, item.Url);
+                    image.ImageUrl = web.Url + "/" + item.Url;
                     panel.Controls.Add(image);
                 }
             }

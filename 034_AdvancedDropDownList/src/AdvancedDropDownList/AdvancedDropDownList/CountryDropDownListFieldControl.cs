@@ -21,7 +21,7 @@ namespace AdvancedDropDownList
             {
                 EnsureChildControls();
 
-                countryDropDownList.SelectedValue = ItemFieldValue as string;
+                countryDropDownList.SelectedValue = value as string;
             }
         }
 

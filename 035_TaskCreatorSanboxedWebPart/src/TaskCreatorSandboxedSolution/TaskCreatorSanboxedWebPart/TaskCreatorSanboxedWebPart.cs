@@ -5,6 +5,7 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using TaskCreatorProxy;
 using Microsoft.SharePoint;
+using Microsoft.SharePoint.Utilities;
 
 namespace TaskCreatorSandboxedSolution.TaskCreatorSanboxedWebPart
 {
@@ -39,8 +40,8 @@ namespace TaskCreatorSandboxedSolution.TaskCreatorSanboxedWebPart
             TaskDetails taskDetails = new TaskDetails();
             taskDetails.TaskName = taskName.Text;
             taskDetails.TaskDescription = taskDescription.Text;
-            TaskCreationOperation operation = new TaskCreationOperation();
-            bool result = Convert.ToBoolean(operation.Execute(taskDetails));
+            taskDetails.SiteUrl = SPContext.Current.Web.Url;
+            bool result = Convert.ToBoolean(SPUtility.ExecuteRegisteredProxyOperation(typeof(TaskCreationOperation).Assembly.FullName, typeof(TaskCreationOperation).FullName, taskDetails));
             if (result)
             {
                 resultLabel.Text = "Task creation successful!";

@@ -1,3 +1,4 @@
+using System;
 using Microsoft.SharePoint;
 using Microsoft.SharePoint.UserCode;
 using Microsoft.SharePoint.Administration;
@@ -17,15 +18,18 @@ namespace TaskCreatorProxy
             {
 
 
-                SPWeb site = SPContext.Current.Web;
-                SPList taskList = site.Lists["Tasks"];
-                if (taskList != null)
+                using (SPSite siteCollection = new SPSite(taskDetailsObject.SiteUrl))
+                using (SPWeb site = siteCollection.OpenWeb())
                 {
-                    SPListItem newItem = taskList.AddItem();
-                    newItem["Title"] = taskDetailsObject.TaskName;
-                    newItem["Description"] = taskDetailsObject.TaskDescription;
-                    newItem.Update();
-                    return true;
+                    SPList taskList = site.Lists.TryGetList("Tasks");
+                    if (taskList != null)
+                    {
+                        SPListItem newItem = taskList.AddItem();
+                        newItem["Title"] = taskDetailsObject.TaskName;
+                        newItem["Description"] = taskDetailsObject.TaskDescription;
+                        newItem.Update();
+                        return true;
+                    }
                 }
 
             }
@@ -38,8 +42,16 @@ namespace TaskCreatorProxy
     /// <summary>
     /// This class will be passed from the C# object model to the server. 
     /// </summary>
+    [Serializable]
     public class TaskDetails : SPProxyOperationArgs
     {
+        private string m_strSiteUrl;
+        public string SiteUrl
+        {
+            set { m_strSiteUrl = value; }
+            get { return m_strSiteUrl; }
+        }
+
         private string m_strTaskName;
         public string TaskName
         {

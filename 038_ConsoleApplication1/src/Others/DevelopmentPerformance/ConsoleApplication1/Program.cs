@@ -12,6 +12,7 @@ namespace Example2
                 Web curWeb = ctx.Web;
                 List bookList = curWeb.Lists.GetByTitle("Books");
                 ctx.Load(bookList.Fields);
+                ctx.Load(bookList, l => l.ItemCount);
                 ctx.ExecuteQuery();
                 var f = bookList.Fields;
                 Console.WriteLine(f[0].InternalName);
