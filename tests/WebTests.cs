@@ -142,14 +142,7 @@ namespace Tests
             Assert.Contains("<img src=\"" + WebFrontEnd.Url + "/MyPictureLibrary/sunrise.png\" /><img src=\"" + WebFrontEnd.Url + "/MyPictureLibrary/forest.png\" />", parts);
             Assert.Contains("Please configure a picture library", Parts(Get(path)));
             Assert.Contains("List 'Nope' does not exist", Parts(Get(path + "&PictureLibraryName=Nope")));
-            Host.Edit(web.Store, store =>
-            {
-                XElement library = new XElement(Host.List(store, WebFrontEnd.Url, "MyPictureLibrary"));
-                library.SetAttributeValue("Title", "Holiday Pictures");
-                library.SetAttributeValue("Url", "HolidayPictures");
-                Host.Web(store, WebFrontEnd.Url).Add(library);
-            });
-            Assert.Contains("<img src=\"" + WebFrontEnd.Url + "/HolidayPictures/sunrise.png\" />", Parts(Get(path + "&PictureLibraryName=Holiday%20Pictures")));
+            Assert.Contains("<img src=\"" + WebFrontEnd.Url + "/HolidayPictures/beach.png\" />", Parts(Get(path + "&PictureLibraryName=Holiday%20Pictures")));
         }
 
         [Fact]
@@ -170,6 +163,8 @@ namespace Tests
             string path = Page + "ImageUploaderVisualWebPart.ImageUploaderVisualWebPart&PictureLibraryName=";
             Assert.Contains("LabelUploadResult\">Upload Successful!", PostBack(path + "Uploads", Get(path + "Uploads"), Click("WebPart0$ctl00$ButtonUpload", "Upload"), "WebPart0$ctl00$FileUpload1", "visual.png"));
             Assert.Contains(List("Uploads").Elements("Item"), i => (string)i.Attribute("FileLeafRef") == "visual.png");
+            PostBack(path + "Holiday%20Pictures", Get(path + "Holiday%20Pictures"), Click("WebPart0$ctl00$ButtonUpload", "Upload"), "WebPart0$ctl00$FileUpload1", "visual.png");
+            Assert.Contains(List("Holiday Pictures").Elements("Item"), i => (string)i.Attribute("FileLeafRef") == "visual.png");
             Assert.Contains("LabelUploadResult\">Upload Failed:", PostBack(path + "Nope", Get(path + "Nope"), Click("WebPart0$ctl00$ButtonUpload", "Upload"), "WebPart0$ctl00$FileUpload1", "visual.png"));
         }
 

@@ -22,7 +22,7 @@ namespace ImageUploaderVisualWebPart
             try
             {
                 var rootWeb = SPContext.Current.Site.RootWeb;
-                var pictureLibrary = rootWeb.GetList(PictureLibraryName) as SPPictureLibrary;
+                var pictureLibrary = rootWeb.Lists[PictureLibraryName] as SPPictureLibrary;
 
                 byte[] fileBytes = FileUpload1.FileBytes;
                 string fileName = System.IO.Path.GetFileName(FileUpload1.PostedFile.FileName);
