@@ -185,7 +185,7 @@ namespace Microsoft.SharePoint
         {
             get
             {
-                SPList list = Items.FirstOrDefault(l => string.Equals(l.Title, strListName, StringComparison.OrdinalIgnoreCase));
+                SPList list = TryGetList(strListName);
                 if (list == null)
                 {
                     throw new ArgumentException("List '" + strListName + "' does not exist at site with URL '" + web.Url + "'.");
