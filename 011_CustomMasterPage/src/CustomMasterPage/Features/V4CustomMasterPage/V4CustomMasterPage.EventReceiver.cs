@@ -18,10 +18,10 @@ namespace CustomMasterPage.Features.V4CustomMasterPage
     {
         public override void FeatureActivated(SPFeatureReceiverProperties properties)
         {
-            SPWeb SP = properties.Feature.Parent as SPWeb;
-            SP.CustomMasterUrl = "/_catalogs/masterpage/v4Custom.master";
-            SP.MasterUrl = "/_catalogs/masterpage/v4Custom.master";
-            SP.Update();
+            SPWeb web = properties.Feature.Parent as SPWeb;
+            web.CustomMasterUrl = "/_catalogs/masterpage/v4Custom.master";
+            web.MasterUrl = "/_catalogs/masterpage/v4Custom.master";
+            web.Update();
 
         }
     }
