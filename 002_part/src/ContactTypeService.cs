@@ -19,18 +19,18 @@ namespace BCSDemo.BdcContactType
                 SqlDataReader reader = cmd.ExecuteReader();
                 if (reader.Read())
                 {
-                    ContactType ContactType = new ContactType();
-                    ContactType.ContactTypeID = int.Parse(reader["ContactTypeID"].ToString());
-                    ContactType.Name = reader["Name"].ToString();
-                    ContactType.ModifiedDate = DateTime.Parse(reader["ModifiedDate"].ToString());
-                    return ContactType;
+                    ContactType contactType = new ContactType();
+                    contactType.ContactTypeID = int.Parse(reader["ContactTypeID"].ToString());
+                    contactType.Name = reader["Name"].ToString();
+                    contactType.ModifiedDate = DateTime.Parse(reader["ModifiedDate"].ToString());
+                    return contactType;
                 }
             }
             return null;
         }
         public static IEnumerable<ContactType> ReadList()
         {
-            List<ContactType> ContactTypes = new List<ContactType>();
+            List<ContactType> contactTypes = new List<ContactType>();
             using (SqlConnection conn = new SqlConnection(ConnectionString))
             {
                 string sql = "select * from Person.ContactType";
@@ -39,14 +39,14 @@ namespace BCSDemo.BdcContactType
                 SqlDataReader reader = cmd.ExecuteReader();
                 while (reader.Read())
                 {
-                    ContactType ContactType = new ContactType();
-                    ContactType.ContactTypeID = int.Parse(reader["ContactTypeID"].ToString());
-                    ContactType.Name = reader["Name"].ToString();
-                    ContactType.ModifiedDate = DateTime.Parse(reader["ModifiedDate"].ToString());
-                    ContactTypes.Add(ContactType);
+                    ContactType contactType = new ContactType();
+                    contactType.ContactTypeID = int.Parse(reader["ContactTypeID"].ToString());
+                    contactType.Name = reader["Name"].ToString();
+                    contactType.ModifiedDate = DateTime.Parse(reader["ModifiedDate"].ToString());
+                    contactTypes.Add(contactType);
                 }
             }
-            return ContactTypes;
+            return contactTypes;
         }
     }
 }

@@ -16,9 +16,6 @@ namespace ListRetrieverWebPart.ListRetrieverWebPart
     {
         protected override void CreateChildControls()
         {
-            // site and webs
-            SPWeb CurrentWeb = SPContext.Current.Web;
-
             // elevated privileges
             SPSecurity.RunWithElevatedPrivileges(DisplayAllWebsElevatedSecurity);
         }
@@ -40,28 +37,28 @@ namespace ListRetrieverWebPart.ListRetrieverWebPart
             LiteralControl lit = new LiteralControl(web.Title + "<br/>");
             this.Controls.Add(lit);
 
-            foreach (SPWeb SPweb in web.Webs)
+            foreach (SPWeb subWeb in web.Webs)
             {
-                LiteralControl subwebcontrol = new LiteralControl(SPweb.Title + "<br/>");
+                LiteralControl subwebcontrol = new LiteralControl(subWeb.Title + "<br/>");
                 this.Controls.Add(subwebcontrol);
-                SPweb.Dispose();
+                subWeb.Dispose();
             }
         }
 
         public void DisplayAllWebsElevatedSecurity()
         {
-            Guid SPsiteguid = SPContext.Current.Site.ID;
-            Guid SPwebGuid = SPContext.Current.Web.ID;
+            Guid siteId = SPContext.Current.Site.ID;
+            Guid webId = SPContext.Current.Web.ID;
 
-            using(SPSite site = new SPSite(SPsiteguid))
+            using(SPSite site = new SPSite(siteId))
             {
             
-                using (SPWeb tweb = site.OpenWeb(SPwebGuid))
+                using (SPWeb currentWeb = site.OpenWeb(webId))
                 {
-                    LiteralControl lit = new LiteralControl(tweb.Title + "<br/>");
+                    LiteralControl lit = new LiteralControl(currentWeb.Title + "<br/>");
                     this.Controls.Add(lit);
 
-                    foreach (SPWeb web in tweb.Webs)
+                    foreach (SPWeb web in currentWeb.Webs)
                     {
                         LiteralControl subwebcontrol = new LiteralControl(web.Title + "<br/>");
                         this.Controls.Add(subwebcontrol);

@@ -20,10 +20,10 @@ namespace TaskCreatorProxy.Features.TaskCreatorProxyFeature
     {
         public override void FeatureActivated(SPFeatureReceiverProperties properties)
         {
-            SPProxyOperationType OprationType = new SPProxyOperationType(typeof(TaskCreationOperation).Assembly.FullName, "TaskCreatorProxy.TaskCreationOperation");
-            SPUserCodeService uc = SPUserCodeService.Local;
-            uc.ProxyOperationTypes.Add(OprationType);
-            uc.Update();
+            SPProxyOperationType operationType = new SPProxyOperationType(typeof(TaskCreationOperation).Assembly.FullName, "TaskCreatorProxy.TaskCreationOperation");
+            SPUserCodeService userCodeService = SPUserCodeService.Local;
+            userCodeService.ProxyOperationTypes.Add(operationType);
+            userCodeService.Update();
              
         }
     }
