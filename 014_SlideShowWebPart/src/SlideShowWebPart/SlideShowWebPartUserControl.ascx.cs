@@ -89,12 +89,12 @@ namespace SlideShowWebPart.SlideShowWebPart
                                 if (pictureWidth > pictureHeight)
                                 {
                                     Image1.Width = 200;
-                                    Image1.Height = (int)((pictureHeight * 200) / pictureWidth);
+                                    Image1.Height = (pictureHeight * 200) / pictureWidth;
                                 }
                                 else
                                 {
                                     Image1.Height = 200;
-                                    Image1.Width = (int)((pictureWidth * 200) / pictureHeight);
+                                    Image1.Width = (pictureWidth * 200) / pictureHeight;
                                 }
 
                             }

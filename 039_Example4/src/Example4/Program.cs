@@ -13,7 +13,7 @@ namespace Example4
             {
 				Web web = cc.Web;
 				var lists = cc.LoadQuery(
-					web.Lists.Where(list => (int)list.BaseType == (int)BaseType.GenericList));
+					web.Lists.Where(list => list.BaseType == BaseType.GenericList));
 				cc.ExecuteQuery();
 
                 foreach (List list in lists)

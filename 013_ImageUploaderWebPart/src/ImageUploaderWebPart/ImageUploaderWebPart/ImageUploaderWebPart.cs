@@ -10,7 +10,6 @@ using Microsoft.SharePoint;
 using Microsoft.SharePoint.Administration;
 using Microsoft.SharePoint.Utilities;
 using Microsoft.SharePoint.WebControls;
-using System.Web.UI.WebControls.WebParts;
 using System.ComponentModel;
 using System.IO;
 using System.Security.Cryptography;

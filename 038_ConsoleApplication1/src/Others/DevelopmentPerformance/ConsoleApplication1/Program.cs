@@ -14,8 +14,7 @@ namespace Example2
                 ctx.Load(bookList.Fields);
                 ctx.Load(bookList, l => l.ItemCount);
                 ctx.ExecuteQuery();
-                var f = bookList.Fields;
-                Console.WriteLine(f[0].InternalName);
+                Console.WriteLine(bookList.Fields[0].InternalName);
                 Console.WriteLine(bookList.ItemCount);
                 Console.Read();
             }
