@@ -67,7 +67,7 @@ namespace Microsoft.SharePoint
         internal static int BaseType(XElement list)
         {
             int template = (int)list.Attribute("Template");
-            return template == 101 || template == 109 ? 1 : 0;
+            return template == (int)SPListTemplateType.DocumentLibrary || template == (int)SPListTemplateType.PictureLibrary ? 1 : 0;
         }
 
         // The items that the query's <Where><Eq> selects, with the fields projected through its joins.

@@ -206,7 +206,7 @@ namespace Microsoft.SharePoint
                 throw new SPException("A list, survey, discussion board, or document library with the specified name already exists.");
             }
             Guid id = Guid.NewGuid();
-            string folder = (int)templateType == 101 || (int)templateType == 109 ? title : "Lists/" + title;
+            string folder = templateType == SPListTemplateType.DocumentLibrary || templateType == SPListTemplateType.PictureLibrary ? title : "Lists/" + title;
             web.El.Add(new XElement("List", new XAttribute("ID", id), new XAttribute("Title", title), new XAttribute("Description", description),
                 new XAttribute("Template", (int)templateType), new XAttribute("Url", folder.Replace(" ", ""))));
             web.Update();
@@ -228,8 +228,8 @@ namespace Microsoft.SharePoint
         {
             switch ((int)el.Attribute("Template"))
             {
-                case 109: return new SPPictureLibrary(web, el);
-                case 101: return new SPDocumentLibrary(web, el);
+                case (int)SPListTemplateType.PictureLibrary: return new SPPictureLibrary(web, el);
+                case (int)SPListTemplateType.DocumentLibrary: return new SPDocumentLibrary(web, el);
                 default: return new SPList(web, el);
             }
         }
