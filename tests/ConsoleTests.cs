@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Tests
 {
-    // The console programs on the server object model (issue 2) and on the client object model (issue 3).
+    // The console programs on the server object model and on the client object model.
     public class ConsoleTests
     {
         private readonly string store = Host.NewStore();

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Tests
 {
-    // The handlers that SharePoint runs on its own, raised by the host-events program (issues 7 and 8).
+    // The handlers that SharePoint runs on its own, raised by the host-events program.
     public class HostEventTests
     {
         private const string Team = "http://127.0.0.1:8080";
@@ -157,7 +157,7 @@ namespace Tests
         }
     }
 
-    // The BCS ContactType service through the SQL Server stand-in (issue 9).
+    // The BCS ContactType service through the SQL Server stand-in.
     public class ContactTypeServiceTests
     {
         private readonly string store = Host.NewStore();

@@ -42,7 +42,7 @@ namespace Tests
         }
     }
 
-    // The screens of issues 4, 5 and 6, over HTTP, as a browser sees them.
+    // The screens, over HTTP, as a browser sees them.
     public class WebTests : IClassFixture<WebFrontEnd>
     {
         private const string Page = "/WebPartPage.aspx?part=";
