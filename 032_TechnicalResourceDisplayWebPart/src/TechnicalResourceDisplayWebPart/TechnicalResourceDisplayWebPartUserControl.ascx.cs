@@ -18,12 +18,12 @@ namespace SearchDemo.TechnicalResourceDisplayWebPart
 
         protected void GetTechnicalResource()
         {
-            using (SPSite sps = 
+            using (SPSite site = 
                         new SPSite("http://sharepoint.example"))
-            using (FullTextSqlQuery keywordQuery =
-                        new FullTextSqlQuery(sps))
+            using (FullTextSqlQuery fullTextQuery =
+                        new FullTextSqlQuery(site))
             {                
-                keywordQuery.QueryText = @"
+                fullTextQuery.QueryText = @"
                 SELECT 
                     Title,
                     Path,
@@ -33,18 +33,18 @@ namespace SearchDemo.TechnicalResourceDisplayWebPart
                  "AND Contains(TechnicalKeywords,'.NET')";
 
                 //result personalization
-                keywordQuery.ResultTypes = 
+                fullTextQuery.ResultTypes = 
                      ResultType.RelevantResults;
-                keywordQuery.RowLimit = 100;
-                keywordQuery.TrimDuplicates = false;
-                ResultTableCollection rtc =
-                               keywordQuery.Execute();
+                fullTextQuery.RowLimit = 100;
+                fullTextQuery.TrimDuplicates = false;
+                ResultTableCollection resultTables =
+                               fullTextQuery.Execute();
 
                 //add the resutls to a datatable object.
                 //we will next populate the datalist 
                 //with the datatable                                                   
                 using (ResultTable relevantResults = 
-                             rtc[ResultType.RelevantResults])
+                             resultTables[ResultType.RelevantResults])
                 {
                     DataTable dt = new DataTable();
                     dt.Load(relevantResults, 

@@ -20,28 +20,28 @@ namespace ModifyingWebConfig.Features.ModifyingWebConfigFeature
         {
             SPWebApplication webApplication = properties.Feature.Parent as SPWebApplication;
             SPWebService webService = webApplication.WebService;
-            SPWebConfigModification webConfigMods = new SPWebConfigModification();
+            SPWebConfigModification webConfigModification = new SPWebConfigModification();
 
-            webConfigMods.Path = @"configuration/system.web/siteMap/providers";
+            webConfigModification.Path = @"configuration/system.web/siteMap/providers";
 
-            webConfigMods.Name = 
+            webConfigModification.Name = 
                 @"add[@name='CustomSiteMapProvider1'][@siteMapFile='_layouts/DelegateControlDemo/custom.sitemap'][@type='Microsoft.SharePoint.Navigation.SPXmlContentMapProvider, Microsoft.SharePoint, Version=14.0.0.0, Culture=neutral, PublicKeyToken=71e9bce111e9429c']";
 
-            webConfigMods.Sequence = 0;
-            webConfigMods.Owner = properties.Feature.DefinitionId.ToString();
-            webConfigMods.Type = SPWebConfigModification.SPWebConfigModificationType.EnsureChildNode;
+            webConfigModification.Sequence = 0;
+            webConfigModification.Owner = properties.Feature.DefinitionId.ToString();
+            webConfigModification.Type = SPWebConfigModification.SPWebConfigModificationType.EnsureChildNode;
             
-            webConfigMods.Value = 
+            webConfigModification.Value = 
                 @"<add name='CustomSiteMapProvider1' siteMapFile='_layouts/DelegateControlDemo/custom.sitemap' type='Microsoft.SharePoint.Navigation.SPXmlContentMapProvider, Microsoft.SharePoint, Version=14.0.0.0, Culture=neutral, PublicKeyToken=71e9bce111e9429c' />";
             
-            webService.WebConfigModifications.Add(webConfigMods);
+            webService.WebConfigModifications.Add(webConfigModification);
             webService.Update();
             webService.ApplyWebConfigModifications();
         }
 
         public override void FeatureDeactivating(SPFeatureReceiverProperties properties)
         {
-            SPWebConfigModification webConfigMods = null;
+            SPWebConfigModification webConfigModification = null;
             SPWebApplication webApplication = properties.Feature.Parent as SPWebApplication;
             SPWebService webService = webApplication.WebService;
             Collection<SPWebConfigModification> webConfigModCollection = webService.WebConfigModifications;
@@ -50,12 +50,12 @@ namespace ModifyingWebConfig.Features.ModifyingWebConfigFeature
             {
                 if (modification.Owner == properties.Feature.DefinitionId.ToString())
                 {
-                    webConfigMods = modification;
+                    webConfigModification = modification;
                     break;
                 }
             }
 
-            webService.WebConfigModifications.Remove(webConfigMods);
+            webService.WebConfigModifications.Remove(webConfigModification);
             webService.Update();
             webService.ApplyWebConfigModifications();
         }
